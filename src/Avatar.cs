@@ -452,7 +452,6 @@ public class Avatar : MonoBehaviour
 		audio.PlayOneShot(waitStanceSound);
 		initialPos = transform.position;
 		StartCoroutine("ShakeYourBody");
-		transform.position = initialPos;
 		StopCoroutine("ActionMove");
 		moveSound.Stop();
 		fillingMoveAction = false;
@@ -460,6 +459,7 @@ public class Avatar : MonoBehaviour
 		
 		yield return new WaitForSeconds(5);
 		StopCoroutine("ShakeYourBody");
+		transform.position = initialPos;
 		lastDecisionTakenTime = Time.time;
 		
 		canTakeDecision = true;
