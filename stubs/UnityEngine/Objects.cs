@@ -22,7 +22,7 @@ namespace UnityEngine
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
 		{
 			var prefab = (GameObject)original;
-			var copy = new GameObject { name = prefab.name, tag = prefab.tag };
+			var copy = new GameObject { tag = prefab.tag };
 			copy.transform.position = position;
 			foreach (var component in prefab.components.Skip(1))
 				copy.Attach(component.Copy());
