@@ -396,6 +396,7 @@ public class Avatar : MonoBehaviour
 	/// </summary>
 	public IEnumerator ActionNo()
 	{
+		float moveStart = timeMoveActionTrigger;
 		otherActionDelay = actionNoDelay;
 		timeOtherActionTrigger = Time.time;
 		fillingOtherAction = true;
@@ -404,14 +405,21 @@ public class Avatar : MonoBehaviour
 		
 		yield return new WaitForSeconds(actionNoDelay);
 		otherSound.Stop();
+		// The interrupted move may have stepped, ended or been replaced during the charge; then
+		// there is nothing left to stop.
+		if(!fillingMoveAction || timeMoveActionTrigger!=moveStart || Time.time-moveStart>=actionMoveDelay-progress)
+		{
+			fillingOtherAction = false;
+			yield break;
+		}
 		initialPos = transform.position;
 		audio.clip = noStanceSound;
 		audio.Play();
 		audio.loop = true;
 		
-		// Time already spent on the interrupted move, passed back to ActionMove so it is not
-		// repeated.
-		progress = Time.time-timeMoveActionTrigger;
+		// Time already spent on the interrupted move, added to what earlier stances of it kept and
+		// passed back to ActionMove so it is not repeated.
+		progress += Time.time-timeMoveActionTrigger;
 		
 		StartCoroutine("ShakeYourBody");
 		fillingMoveAction = false;
@@ -429,7 +437,7 @@ public class Avatar : MonoBehaviour
 		StartCoroutine("ActionMove", progress);
 		StopCoroutine("ShakeYourBody");
 		fillingOtherAction = false;
-		timeMoveActionTrigger = 0;
+		timeMoveActionTrigger = Time.time;
 		audio.loop = false;
 		audio.Stop();
 	}

@@ -109,6 +109,29 @@ public class GameTests
 		Assert.DoesNotContain("WHICH DIRECTION?", Engine.texts);
 		Engine.Frame(Dt);
 		Assert.Equal(new Vector3(0, 0, 1), avatar.transform.position);
+		// The next move starts at 2.875; "no" in its last 0.2 seconds finds it done and stops nothing.
+		Run(0.875f);
+		Keys("no");
+		Run(0.25f);
+		Assert.DoesNotContain("WHICH DIRECTION?", Engine.texts);
+		Run(1);
+		Assert.Equal(new Vector3(0, 0, 2), avatar.transform.position);
+	}
+
+	[Fact]
+	public void NoOnTheResumedMoveStopsItAgainAndItStillStepsAfterOneSecondOfMoving()
+	{
+		var avatar = Walker("up");
+		// The move starts at 0.125 and stops at 0.5 for 1.5 seconds, then 0.375 more from 2.
+		Keys("no");
+		Run(1.625f);
+		Keys("no");
+		Run(0.25f);
+		Assert.Contains("WHICH DIRECTION?", Engine.texts);
+		Run(1.625f);
+		Assert.Equal(new Vector3(0, 0, 0), avatar.transform.position);
+		Engine.Frame(Dt);
+		Assert.Equal(new Vector3(0, 0, 1), avatar.transform.position);
 	}
 
 	[Fact]
