@@ -448,6 +448,8 @@ public class Avatar : MonoBehaviour
 	/// </summary>
 	public IEnumerator ActionWait()
 	{
+		// A wait or no stance under way keeps the shake and the held position to itself.
+		if(fillingOtherAction) yield break;
 		Debug.Log("stop move!");
 		otherActionDelay = actionWaitDelay;
 		timeOtherActionTrigger = Time.time;
