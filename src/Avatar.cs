@@ -465,6 +465,7 @@ public class Avatar : MonoBehaviour
 		StopCoroutine("ActionMove");
 		moveSound.Stop();
 		fillingMoveAction = false;
+		canTakeDecision = false;
 		progress = 0;
 		
 		yield return new WaitForSeconds(5);

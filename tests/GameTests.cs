@@ -153,6 +153,13 @@ public class GameTests
 		Run(1);
 		Assert.Equal(new Vector3(0, 0, 1), avatar.transform.position);
 		Assert.False(GaugeFilling());
+		// A wait whose charge ends in the frame the move's tail ends still holds: no move starts.
+		avatar.delayBetweenDecision = 0;
+		Engine.Frame(Dt);
+		Run(0.375f);
+		Keys("wait");
+		Run(1);
+		Assert.DoesNotContain(Engine.textures, drawn => drawn.image == Levels.filledGauge && drawn.position.x == 90);
 	}
 
 	[Fact]
