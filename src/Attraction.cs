@@ -42,7 +42,7 @@ public class Attraction : MonoBehaviour
 			{
 				if(collider.GetComponent<Avatar>().availableDirections[i]==attractionDirection)
 				{
-					cleanGameObjectArray(collider.GetComponent<Avatar>().availableDirections, i);
+					cleanStringArray(collider.GetComponent<Avatar>().availableDirections, i);
 					removeCount--;
 				}
 				
@@ -68,7 +68,7 @@ public class Attraction : MonoBehaviour
 		{
 			if(collider.GetComponent<Avatar>().availableDirections[i]==attractionDirection)
 			{
-				cleanGameObjectArray(collider.GetComponent<Avatar>().availableDirections, i);
+				cleanStringArray(collider.GetComponent<Avatar>().availableDirections, i);
 				removeCount--;
 			}
 			
@@ -84,7 +84,7 @@ public class Attraction : MonoBehaviour
 	/// Nulls one slot and bubbles the gap toward the end in a single pass, so the trailing slots
 	/// the later resize drops hold the removed entries.
 	/// </summary>
-	void cleanGameObjectArray(string[] array, int index)
+	void cleanStringArray(string[] array, int index)
 	{
 		Array.Clear(array, index, 1);
 			
