@@ -12,7 +12,7 @@ public class AutoDestroy : MonoBehaviour
 		StartCoroutine("Timeout");
 	}
 	
-	System.Collections.IEnumerator Timeout()
+	IEnumerator Timeout()
 	{
 		yield return new WaitForSeconds(1.5f);
 		Destroy(gameObject);

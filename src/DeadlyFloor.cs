@@ -22,7 +22,7 @@ public class DeadlyFloor : MonoBehaviour
 		StartCoroutine("PreSwitchState");
 	}
 	
-	System.Collections.IEnumerator PreSwitchState()
+	IEnumerator PreSwitchState()
 	{
 		// Warning starts 2 seconds before each switch, or at once when the interval is 2 seconds
 		// or less.
@@ -44,7 +44,7 @@ public class DeadlyFloor : MonoBehaviour
 		}
 	}
 	
-	System.Collections.IEnumerator SwitchState()
+	IEnumerator SwitchState()
 	{
 		yield return new WaitForSeconds(switchStateIntervalle);
 		StopCoroutine("PreSwitchState");

@@ -42,7 +42,7 @@ public class Exit : MonoBehaviour
 		}
 	}
 	
-	System.Collections.IEnumerator EndSound()
+	IEnumerator EndSound()
 	{
 		// Loads the next level only after the exit sound's clip has finished.
 		yield return new WaitForSeconds(audio.clip.length);
