@@ -437,7 +437,6 @@ public class Avatar : MonoBehaviour
 		StartCoroutine("ActionMove", progress);
 		StopCoroutine("ShakeYourBody");
 		fillingOtherAction = false;
-		timeMoveActionTrigger = Time.time;
 		audio.loop = false;
 		audio.Stop();
 	}
